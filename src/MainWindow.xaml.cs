@@ -520,7 +520,7 @@ namespace MediaGui
                 playList = playListArray.Item(0);
             }
             
-            if (folderDialog.ShowDialog() != DialogResult.Cancel)
+            if (folderDialog.ShowDialog() != System.Windows.Forms.DialogResult.Cancel)
             {
                 mediaFolder = folderDialog.SelectedPath;
                 DirectoryInfo di = new DirectoryInfo(mediaFolder);
@@ -587,7 +587,7 @@ namespace MediaGui
             fileDialog.CheckPathExists = true; // display a warning when user attempts to open a file from nonexistent path
             fileDialog.Multiselect = true;
 
-            if (fileDialog.ShowDialog() != DialogResult.Cancel)
+            if (fileDialog.ShowDialog() != System.Windows.Forms.DialogResult.Cancel)
             {
                 // Here the position is read after the dialog closes, so the time spent in the
                 // dialog is included.
