@@ -424,7 +424,7 @@ namespace MediaGui
                 case 5: currentStateLabel.Text = "ScanReverse";
                     break;
 
-                case 10: //Media Ended
+                case 8: //Media Ended
                     pause = true;
                     need_resume = false;
                     imgplay.Source = new System.Windows.Media.Imaging.PngBitmapDecoder(new Uri(@"pack://application:,,,/Dratemex Player;component/Image/play.png"),
@@ -525,13 +525,14 @@ namespace MediaGui
                 mediaFolder = folderDialog.SelectedPath;
                 DirectoryInfo di = new DirectoryInfo(mediaFolder);
 
-                // The search includes all subfolders. The extension test is case-sensitive, so a
-                // file ending in ".MP3" is not added.
-                foreach (FileInfo fi in di.GetFiles("*.*", SearchOption.AllDirectories))
+                // The search includes all subfolders the user can read. The extension test ignores
+                // case, so a file ending in ".MP3" is added too.
+                foreach (FileInfo fi in GetReadableFiles(di))
                 {
-                    if ((fi.Extension == ".wmv") || (fi.Extension == ".avi") || 
-                        (fi.Extension == ".mp3") || (fi.Extension == ".wav") ||
-                        (fi.Extension == ".mpeg") || (fi.Extension == ".mpg"))
+                    string extension = fi.Extension.ToLowerInvariant();
+                    if ((extension == ".wmv") || (extension == ".avi") || 
+                        (extension == ".mp3") || (extension == ".wav") ||
+                        (extension == ".mpeg") || (extension == ".mpg"))
                     {
                         IWMPMedia media = player.activeMediaPlayer.newMedia(fi.FullName);
                         playList.appendItem(media);
@@ -816,6 +817,25 @@ namespace MediaGui
             sliderVolume.Value = player.activeMediaPlayer.settings.volume;
         }
 
+        // The files of a folder and of every subfolder below it. A subfolder the user may not read
+        // is skipped, so it does not stop the files of the others from being added.
+        private static List<FileInfo> GetReadableFiles(DirectoryInfo di)
+        {
+            List<FileInfo> files = new List<FileInfo>();
+            try
+            {
+                files.AddRange(di.GetFiles());
+                foreach (DirectoryInfo subFolder in di.GetDirectories())
+                {
+                    files.AddRange(GetReadableFiles(subFolder));
+                }
+            }
+            catch (UnauthorizedAccessException)
+            {
+            }
+            return files;
+        }
+
         private string ReadFromRegistry(string path, string keyName)
         {
             string value = string.Empty;
@@ -823,6 +843,7 @@ namespace MediaGui
             // on first run. GetValue returns null for a missing value.
             Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(path);
             value = (string)key.GetValue(keyName);
+            key.Close();
             return value;
         }
 
@@ -830,6 +851,7 @@ namespace MediaGui
         {
             Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(path);
             key.SetValue(keyName, value);
+            key.Close();
         }
 
         private void imgabout_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
