@@ -55,13 +55,13 @@ namespace MediaGui
 
                 // Each value is wrapped in double quotes so that values containing spaces, such as
                 // the product name, reach the updater as single arguments.
-                String arggs = "\"Dratemex Player\""+ " "
+                String arguments = "\"Dratemex Player\""+ " "
                                 + "\"4\""+ " "
                                 + "\"3.4.0\""+ " "
                                 + "\"updates.example\""+ " "
                                 + "\"false\"";
-                mProcess.StartInfo.Arguments = arggs ;
-                Console.WriteLine(arggs);
+                mProcess.StartInfo.Arguments = arguments ;
+                Console.WriteLine(arguments);
 
                 // The updater is started before InitializeComponent, and any failure to start it
                 // is swallowed so that the player still opens.
@@ -506,7 +506,7 @@ namespace MediaGui
             System.Windows.Forms.FolderBrowserDialog folderDialog = new System.Windows.Forms.FolderBrowserDialog();
             // The position is read before stop, which resets it, so the current item can resume
             // where it was after the list is rebuilt.
-            double currentDuration = player.activeMediaPlayer.Ctlcontrols.currentPosition;
+            double resumePosition = player.activeMediaPlayer.Ctlcontrols.currentPosition;
             IWMPPlaylist playList;
             // The saved playlist is looked up by the current playlist's name. If none is saved
             // under that name, a new one named myPlaylist is created.
@@ -545,7 +545,7 @@ namespace MediaGui
                 if (lastMedia != -1)
                 {
                     player.activeMediaPlayer.Ctlcontrols.currentItem = player.activeMediaPlayer.currentPlaylist.get_Item(lastMedia);
-                    player.activeMediaPlayer.Ctlcontrols.currentPosition = currentDuration;
+                    player.activeMediaPlayer.Ctlcontrols.currentPosition = resumePosition;
                     player.activeMediaPlayer.Ctlcontrols.play();
                 }
 
@@ -592,7 +592,7 @@ namespace MediaGui
             {
                 // Here the position is read after the dialog closes, so the time spent in the
                 // dialog is included.
-                double currentDuration = player.activeMediaPlayer.Ctlcontrols.currentPosition;
+                double resumePosition = player.activeMediaPlayer.Ctlcontrols.currentPosition;
                 foreach (String file in fileDialog.FileNames)
                 {
                     IWMPMedia media = player.activeMediaPlayer.newMedia(file);
@@ -603,7 +603,7 @@ namespace MediaGui
                 if (lastMedia != -1)
                 {
                     player.activeMediaPlayer.Ctlcontrols.currentItem = player.activeMediaPlayer.currentPlaylist.get_Item(lastMedia);
-                    player.activeMediaPlayer.Ctlcontrols.currentPosition = currentDuration;
+                    player.activeMediaPlayer.Ctlcontrols.currentPosition = resumePosition;
                     player.activeMediaPlayer.Ctlcontrols.play();
                 }
 
@@ -775,10 +775,10 @@ namespace MediaGui
         {
             // Stored under HKEY_CURRENT_USER, so each Windows user keeps their own shuffle and
             // repeat setting.
-            WriteToString("SOFTWARE\\My Player\\", "Shuflle", is_Shuffle.ToString());
+            WriteToRegistry("SOFTWARE\\My Player\\", "Shuflle", is_Shuffle.ToString());
             // What is stored is next_modeRepeat, the mode the next click would apply, not the
             // current mode.
-            WriteToString("SOFTWARE\\My Player\\", "Repeat", next_modeRepeat.ToString());
+            WriteToRegistry("SOFTWARE\\My Player\\", "Repeat", next_modeRepeat.ToString());
         }
 
         private void LoadSettings()
@@ -847,7 +847,7 @@ namespace MediaGui
             return value;
         }
 
-        private void WriteToString(string path, string keyName, string value)
+        private void WriteToRegistry(string path, string keyName, string value)
         {
             Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(path);
             key.SetValue(keyName, value);
