@@ -388,11 +388,11 @@ namespace MediaGui
 
         private void player_PlayStateChange(object sender, AxWMPLib._WMPOCXEvents_PlayStateChangeEvent e)
         {
-            // The numbers are the WMP play-state codes. Only these states touch the button image,
+            // e.newState is a WMPPlayState code. Only these states touch the button image,
             // the pause flags or the timer. Other codes leave them unchanged.
             switch (e.newState)
             {
-                case 1: //stopped
+                case (int)WMPPlayState.wmppsStopped:
                         pause = true;
                         need_resume = false;
                         imgplay.Source = new System.Windows.Media.Imaging.PngBitmapDecoder(new Uri(@"pack://application:,,,/Dratemex Player;component/Image/play.png"),
@@ -401,7 +401,7 @@ namespace MediaGui
                         timer.Stop();
                         break;
 
-                case 2: //paused
+                case (int)WMPPlayState.wmppsPaused:
                         pause = true;
                         // need_resume separates a mid-item pause, which play resumes, from a stop,
                         // after which play restarts the selected item.
@@ -412,7 +412,7 @@ namespace MediaGui
                         timer.Stop();
                         break;
 
-                case 3: //playing
+                case (int)WMPPlayState.wmppsPlaying:
                     pause = false;
                         need_resume = false;
                         imgplay.Source = new System.Windows.Media.Imaging.PngBitmapDecoder(new Uri(@"pack://application:,,,/Dratemex Player;component/Image/pause.png"),
@@ -421,10 +421,10 @@ namespace MediaGui
                         timer.Start();
                         break;
 
-                case 5: currentStateLabel.Text = "ScanReverse";
+                case (int)WMPPlayState.wmppsScanReverse: currentStateLabel.Text = "ScanReverse";
                     break;
 
-                case 8: //Media Ended
+                case (int)WMPPlayState.wmppsMediaEnded:
                     pause = true;
                     need_resume = false;
                     imgplay.Source = new System.Windows.Media.Imaging.PngBitmapDecoder(new Uri(@"pack://application:,,,/Dratemex Player;component/Image/play.png"),

@@ -11,7 +11,9 @@ namespace WMPLib
         wmppsUndefined = 0,
         wmppsStopped = 1,
         wmppsPaused = 2,
-        wmppsPlaying = 3
+        wmppsPlaying = 3,
+        wmppsScanReverse = 5,
+        wmppsMediaEnded = 8
     }
 
     public enum WMPOpenState
