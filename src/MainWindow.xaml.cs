@@ -93,8 +93,8 @@ namespace MediaGui
             // Centres the 600-wide window horizontally and places it 300 pixels above the bottom
             // of the primary screen. The division is integer, so a 1366-pixel screen gives 683 -
             // 300 = 383.
-            this.Left = ((double)(baseScreen.Bounds.Width / 2 - 300));
-            this.Top = ((double)(baseScreen.Bounds.Height) - 300);
+            this.Left = baseScreen.Bounds.Width / 2 - 300;
+            this.Top = baseScreen.Bounds.Height - 300;
         }
 
         #endregion
@@ -838,11 +838,10 @@ namespace MediaGui
 
         private string ReadFromRegistry(string path, string keyName)
         {
-            string value = string.Empty;
             // CreateSubKey opens the key, creating it if it is missing, so the read does not fail
             // on first run. GetValue returns null for a missing value.
             Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(path);
-            value = (string)key.GetValue(keyName);
+            string value = (string)key.GetValue(keyName);
             key.Close();
             return value;
         }
